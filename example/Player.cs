@@ -100,10 +100,24 @@ public static class Player
 		}
 	}
 
+	// Outside the clip of a scroll view's panel nothing is seen.
+	private static bool Visible(MonoBehaviour b)
+	{
+		for (Transform t = b.transform.parent; t != null; t = t.parent)
+		{
+			UIPanel panel = t.GetComponent<UIPanel>();
+			if (panel == null || panel.baseClipRegion.z <= 0) continue;
+			Vector3 position = t.InverseTransformPoint(b.transform.position);
+			Vector4 clip = panel.finalClipRegion;
+			if (Math.Abs(position.x - clip.x) > clip.z / 2 || Math.Abs(position.y - clip.y) > clip.w / 2) return false;
+		}
+		return true;
+	}
+
 	public static string Show()
 	{
 		StringBuilder sb = new StringBuilder();
-		foreach (MonoBehaviour b in Host.Behaviours())
+		foreach (MonoBehaviour b in Host.Behaviours().Where(Visible))
 		{
 			UILabel label = b as UILabel;
 			StageIcon icon = b as StageIcon;

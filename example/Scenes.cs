@@ -271,20 +271,20 @@ public static class Scenes
 			pages[i] = Obj("Page" + (i + 1), tutorial.grid.gameObject, 600 * i, 0);
 			pages[i].AddComponent<UIWidget>().localSize = new Vector2(600, 800);
 		}
-		tutorial.page1ContentLabel = Label("Text", pages[0]);
-		tutorial.page1Word1Label = Label("Word", pages[0]);
-		tutorial.page1Word2Label = Label("Word", pages[0]);
-		tutorial.page1Word3Label = Label("Word", pages[0]);
-		tutorial.page1Word4Label = Label("Word", pages[0]);
-		tutorial.page2ContentLabel = Label("Text", pages[1]);
-		tutorial.page2Word1Label = Label("Word", pages[1]);
-		tutorial.page2Word2Label = Label("Word", pages[1]);
-		tutorial.page2Word3Label = Label("Word", pages[1]);
-		tutorial.page2Word4Label = Label("Word", pages[1]);
-		tutorial.page2Word5Label = Label("Word", pages[1]);
-		tutorial.page2Word6Label = Label("Word", pages[1]);
-		tutorial.page3ContentLabel = Label("Text", pages[2]);
-		tutorial.page4ContentLabel = Label("Text", pages[3]);
+		tutorial.page1ContentLabel = Label("Text", pages[0], "", 300, 400);
+		tutorial.page1Word1Label = Label("Word", pages[0], "", 300, 400);
+		tutorial.page1Word2Label = Label("Word", pages[0], "", 300, 400);
+		tutorial.page1Word3Label = Label("Word", pages[0], "", 300, 400);
+		tutorial.page1Word4Label = Label("Word", pages[0], "", 300, 400);
+		tutorial.page2ContentLabel = Label("Text", pages[1], "", 300, 400);
+		tutorial.page2Word1Label = Label("Word", pages[1], "", 300, 400);
+		tutorial.page2Word2Label = Label("Word", pages[1], "", 300, 400);
+		tutorial.page2Word3Label = Label("Word", pages[1], "", 300, 400);
+		tutorial.page2Word4Label = Label("Word", pages[1], "", 300, 400);
+		tutorial.page2Word5Label = Label("Word", pages[1], "", 300, 400);
+		tutorial.page2Word6Label = Label("Word", pages[1], "", 300, 400);
+		tutorial.page3ContentLabel = Label("Text", pages[2], "", 300, 400);
+		tutorial.page4ContentLabel = Label("Text", pages[3], "", 300, 400);
 		tutorial.pagePosSprites = new UISprite[pages.Length];
 		for (int i = 0; i < pages.Length; i++) tutorial.pagePosSprites[i] = Add<UISprite>("Dot" + (i + 1), prefab);
 		tutorial.posOnColor = Color.white;
@@ -329,9 +329,9 @@ public static class Scenes
 		return Obj(name, parent, x, y).AddComponent<T>();
 	}
 
-	private static UILabel Label(string name, GameObject parent, string text = "")
+	private static UILabel Label(string name, GameObject parent, string text = "", float x = 0, float y = 0)
 	{
-		UILabel label = Add<UILabel>(name, parent);
+		UILabel label = Add<UILabel>(name, parent, x, y);
 		label.text = text;
 		return label;
 	}
