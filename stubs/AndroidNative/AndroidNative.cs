@@ -6,20 +6,15 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class SA_Singleton<T> : MonoBehaviour where T : MonoBehaviour
+// The plug-in's services live across scene loads.
+public class SA_Singleton<T> : Singleton<T> where T : MonoBehaviour
 {
-	private static T _instance;
-
 	public static T Instance
 	{
 		get
 		{
-			if (_instance == null)
-			{
-				_instance = new GameObject(typeof(T).Name).AddComponent<T>();
-				DontDestroyOnLoad(_instance);
-			}
-			return _instance;
+			DontDestroyOnLoad(instance);
+			return instance;
 		}
 	}
 }

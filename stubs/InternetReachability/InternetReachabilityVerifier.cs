@@ -1,25 +1,8 @@
 // Stand-in for the Internet Reachability Verifier plug-in: the status is what the host sets,
-// NetVerified unless it set another.
-using UnityEngine;
-
-public class InternetReachabilityVerifier : MonoBehaviour
+// NetVerified unless it set another. It lives across scene loads, as the plug-in singletons do.
+public class InternetReachabilityVerifier : SA_Singleton<InternetReachabilityVerifier>
 {
 	public enum Status { Offline, PendingVerification, Error, Mismatch, NetVerified }
 
-	private static InternetReachabilityVerifier _instance;
-
 	public Status status = Status.NetVerified;
-
-	public static InternetReachabilityVerifier Instance
-	{
-		get
-		{
-			if (_instance == null)
-			{
-				_instance = new GameObject("InternetReachabilityVerifier").AddComponent<InternetReachabilityVerifier>();
-				DontDestroyOnLoad(_instance);
-			}
-			return _instance;
-		}
-	}
 }
