@@ -24,7 +24,7 @@ public static class Player
 		switch (words.Length > 0 ? words[0] : string.Empty)
 		{
 		case "tap": return Tap(rest);
-		case "drag": Drag(words.Skip(1).ToArray()); break;
+		case "drag": return Drag(words.Skip(1).ToArray());
 		case "scroll": Scroll(float.Parse(rest)); break;
 		case "key": Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest)); break;
 		case "pause": Host.Pause(true); Host.Frame(); break;
@@ -34,7 +34,7 @@ public static class Player
 		case "net": InternetReachabilityVerifier.Instance.status = rest == "off" ? InternetReachabilityVerifier.Status.Offline : InternetReachabilityVerifier.Status.NetVerified; break;
 		case "facebook": Facebook(words.Skip(1).ToArray()); break;
 		case "promo": Singleton<BWCommonServer>.instance.pendingRewardCount = int.Parse(rest); break;
-		default: return "commands: tap <text>, drag x,y x,y ..., scroll <dy>, key <KeyCode>, pause, resume, wait <seconds>, show, net off|on, facebook <me> [<friend>:<last cleared stage> ...], promo <count>";
+		default: return "commands: tap <text>, drag x,y x,y ..., scroll <dy>, key <KeyCode>, pause, resume, wait <seconds>, show, net off|on, facebook <me> [<friend>:<last cleared stage> ...], promo <count>\n";
 		}
 		return string.Empty;
 	}
@@ -49,16 +49,18 @@ public static class Player
 	{
 		UIButton button = Host.Behaviours().OfType<UIButton>().LastOrDefault(b => b.name == text ||
 			b.gameObject.GetComponentsInChildren<UILabel>(false).Any(label => label.enabled && label.text == text));
-		if (button == null) return "no button " + text;
+		if (button == null) return "no button " + text + "\n";
 		button.SendMessage("OnClick");
 		Host.Frame();
 		return string.Empty;
 	}
 
-	// Touches the board's tiles at the given cells in turn, then lifts the finger.
-	private static void Drag(string[] cells)
+	// Touches the board's tiles at the given cells in turn, then lifts the finger; tells what the
+	// input box showed just before.
+	private static string Drag(string[] cells)
 	{
 		FindWord findWord = Find<FindWord>();
+		if (findWord == null) return "no board\n";
 		for (int i = 0; i < cells.Length; i++)
 		{
 			string[] xy = cells[i].Split(',');
@@ -71,8 +73,11 @@ public static class Player
 			else findWord.SendMessage("OnDrag", UICamera.lastEventPosition - previous);
 			Host.Frame();
 		}
+		FindWordInputBox inputBox = findWord.findWordInputBox;
+		string seen = inputBox.boxObject.activeInHierarchy ? "input " + inputBox.inputLabel.text + "\n" : string.Empty;
 		findWord.SendMessage("OnPress", false);
 		Host.Frame();
+		return seen;
 	}
 
 	// Where FindWord draws the tiles of the current board size.
