@@ -141,13 +141,16 @@ public class PlayTests : GameTest
 		Assert.Null(Find<TutorialPopup>());
 	}
 
-	[Fact]
-	public void TheTwoWordTutorialShowsAgainAfterTenWrongDrags()
+	[Theory]
+	[InlineData(20, 1)]
+	[InlineData(35, 3)]
+	public void TheTwoWordAndRetryTutorialsShowAgainAfterTenWrongDrags(int stage, int page)
 	{
-		Start(19);
-		Do("tap 20", "wait 2");
+		Start(stage - 1);
+		Do("tap " + stage, "wait 2");
 		TutorialPopup tutorial = Find<TutorialPopup>();
-		Assert.Equal(tutorial.posOnColor, tutorial.pagePosSprites[1].color);
+		Assert.Equal(tutorial.posOnColor, tutorial.pagePosSprites[page].color);
+		Assert.Equal(tutorial.posOffColor, tutorial.pagePosSprites[0].color);
 		Do("tap Close");
 
 		for (int i = 0; i < 9; i++) Do("drag 0,1 0,0");
