@@ -100,7 +100,7 @@ public class UserManager : Singleton<UserManager>
 	public void LoadUseHintData(int language, int allStageIndex, ref SortedDictionary<int, List<bool>> useHintDic)
 	{
 		useHintDic.Clear();
-		string saved = PlayerPrefs.GetString(string.Format("UseHint_{0}_{1}", language, allStageIndex), string.Empty);
+		string saved = PlayerPrefs.GetString(HintKey(language, allStageIndex), string.Empty);
 		foreach (string word in saved.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
 		{
 			string[] parts = word.Split(':');
@@ -125,8 +125,13 @@ public class UserManager : Singleton<UserManager>
 			}
 			sb.Append(';');
 		}
-		PlayerPrefs.SetString(string.Format("UseHint_{0}_{1}", language, allStageIndex), sb.ToString());
+		PlayerPrefs.SetString(HintKey(language, allStageIndex), sb.ToString());
 		AddHint(-1);
+	}
+
+	private static string HintKey(int language, int allStageIndex)
+	{
+		return string.Format("UseHint_{0}_{1}", language, allStageIndex);
 	}
 
 	public void AddHint(int count)

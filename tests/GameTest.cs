@@ -44,11 +44,6 @@ public abstract class GameTest : IDisposable
 		return Player.Find<T>();
 	}
 
-	protected static T Get<T>(object target, string field)
-	{
-		return (T)target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
-	}
-
 	// Opens a stage from the map and waits for its start effect; the tutorial, if any, is closed.
 	protected void Play(int stage)
 	{

@@ -118,16 +118,16 @@ public class MapTests : GameTest
 		Assert.DoesNotContain("ann", screen);
 
 		Do("tap FriendProfile");
-		Assert.Equal(2, Regex("cid", Do("show")));
+		Assert.Equal(2, LinesWith("cid", Do("show")));
 		Do("tap FriendsBack");
-		Assert.Equal(1, Regex("cid", Do("show")));
+		Assert.Equal(1, LinesWith("cid", Do("show")));
 
 		Play(6);
 		Solve();
 		Assert.Contains("[facebook] score submitted: 6", output.ToString());
 	}
 
-	private static int Regex(string text, string screen)
+	private static int LinesWith(string text, string screen)
 	{
 		return screen.Split('\n').Count(line => line.Contains(text));
 	}

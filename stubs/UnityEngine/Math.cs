@@ -121,10 +121,6 @@ namespace UnityEngine
 		public Vector3 min, max;
 
 		public Bounds(Vector3 min, Vector3 max) { this.min = min; this.max = max; }
-
-		public Vector3 center { get { return (min + max) * 0.5f; } }
-
-		public Vector3 size { get { return max - min; } }
 	}
 
 	public struct Color

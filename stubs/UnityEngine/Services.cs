@@ -17,7 +17,7 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None, Escape, Return, Space, Backspace,
+		None, Escape,
 		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9
 	}
 
@@ -39,8 +39,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue = "") { object v; return _values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 
 		public static void SetString(string key, string value) { _values[key] = value; }
-
-		public static bool HasKey(string key) { return _values.ContainsKey(key); }
 
 		public static void DeleteKey(string key) { _values.Remove(key); }
 
@@ -122,9 +120,7 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public readonly int width, height;
-
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height) { }
 	}
 
 	// Web request: done at once; an image answers with a blank placeholder texture (missing art).
