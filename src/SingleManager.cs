@@ -181,6 +181,8 @@ public class SingleManager : Singleton<SingleManager> {
 				stageData = levelData.stageDic[_selectStageIndex];
 				type = ClearType.StageClear;
 			}
+			// Opens the next stage (on AllClear this is the cleared stage, already open).
+			stageData.opened = true;
 			// Saved only when a new clear happened; replaying a cleared stage changes no saved
 			// data.
 			Singleton<UserManager>.instance.SaveUserData();
@@ -206,8 +208,7 @@ public class SingleManager : Singleton<SingleManager> {
 				stageData = levelData.stageDic[_selectStageIndex];
 			}
 			if(type != ClearType.AllClear) {
-				// On a replay the next stage is opened here; on a first clear it stays as
-				// Initialize set it.
+				// On a replay, as on a first clear, the next stage is opened.
 				stageData.opened = true;
 			}
 		}

@@ -470,7 +470,7 @@ public class StageController : MonoBehaviour
 		else if(clip.y > _scrollTop + 125f)
 		{
 			int showlevel = Singleton<StageDocs>.instance.GetShowLastLevel(_startLevelIndex, false);
-			if(showlevel != _endLevelIndex)
+			if(showlevel > _endLevelIndex)
 			{
 				MakeLevel(showlevel, false, false);
 			}

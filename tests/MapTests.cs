@@ -16,6 +16,9 @@ public class MapTests : GameTest
 		Assert.Equal("불러오는 중...", TextDocs.content("LOADING_TEXT"));
 		Assert.Equal(15, StageDocs.instance.rowKeyList.Count);
 		Assert.Contains("stage 6 Stage_Now", Do("show"));
+
+		Do("scroll 100000", "wait 1", "key Escape");
+		Assert.Contains("popup Exit", Do("show"));
 	}
 
 	[Fact]
@@ -80,10 +83,14 @@ public class MapTests : GameTest
 		Do("tap 5", "wait 1");
 		Assert.Equal((int)GameConfig.Scene.StageScene, Application.loadedLevel);
 
-		Do("tap 4", "wait 1");
+		Do("tap 4", "wait 2");
 		Assert.Equal((int)GameConfig.Scene.GameScene, Application.loadedLevel);
 		Assert.Equal(4, SingleManager.instance.selectAllStageIndex);
 		Assert.Contains("UI Root/Stage: Stage 4", Do("show"));
+
+		Solve();
+		Do("key Escape", "tap Yes", "wait 2", "tap 5", "wait 1");
+		Assert.Contains("UI Root/Stage: Stage 5", Do("show"));
 	}
 
 	[Fact]
