@@ -262,11 +262,8 @@ public class FindWord : MonoBehaviour
 		
 		int clearAllStageIndex = Singleton<UserManager>.instance.clearAllStageIndex;
 		
-		// This flag is only ever set to true in this method and never cleared here, so it carries
-		// over to later stages on this component.
-		if (clearAllStageIndex >= _selectAllStageIndex) {
-			_isAlreadyClearStage = true;
-		} 
+		// Whether the stage now being set up was cleared before.
+		_isAlreadyClearStage = clearAllStageIndex >= _selectAllStageIndex;
 		
 		_curSingleData = singleManager.singleData;
 		_curLevelData = _curSingleData.levelDic[_selectLevelIndex];

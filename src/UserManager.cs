@@ -36,7 +36,7 @@ public class UserManager : Singleton<UserManager>
 	public int stageClearAdCount
 	{
 		get { return _stageClearAdCount; }
-		set { _stageClearAdCount = value; }
+		set { _stageClearAdCount = value; PlayerPrefs.SetInt("StageClearAdCount", value); }
 	}
 
 	public bool isSharePost { get { return PlayerPrefs.GetInt("SharePost", 0) == 1; } }

@@ -72,9 +72,12 @@ public class PlayTests : GameTest
 		Do("tap Share", "tap Share");
 		Assert.Equal(3 + 3, UserManager.instance.hintCount);
 		Assert.True(PlayerPrefs.GetInt("ClearLevel_1") == 1);
+		Assert.Equal(1f, Time.timeScale); // leaving for the share shows no pause popup
 
 		Do("tap Continue", "wait 2");
 		Assert.Contains("UI Root/Stage: Stage 16", Do("show"));
+		Do("pause");
+		Assert.Contains("Paused", Do("show"));
 	}
 
 	[Fact]
@@ -147,16 +150,16 @@ public class PlayTests : GameTest
 	public void TheTwoWordAndRetryTutorialsShowAgainAfterTenWrongDrags(int stage, int page)
 	{
 		Start(stage - 1);
-		Do("tap " + stage, "wait 2");
-		TutorialPopup tutorial = Find<TutorialPopup>();
-		Assert.Equal(tutorial.posOnColor, tutorial.pagePosSprites[page].color);
-		Assert.Equal(tutorial.posOffColor, tutorial.pagePosSprites[0].color);
-		Do("tap Close");
+		Play(stage - 1); // a replay: the tutorial stage, never played, follows it
+		Solve();
+		Assert.Equal(stage, SingleManager.instance.selectAllStageIndex);
 
 		for (int i = 0; i < 9; i++) Do("drag 0,1 0,0");
 		Assert.Null(Find<TutorialPopup>());
 		Do("drag 0,1 0,0", "wait 0.2");
-		Assert.NotNull(Find<TutorialPopup>());
+		TutorialPopup tutorial = Find<TutorialPopup>();
+		Assert.Equal(tutorial.posOnColor, tutorial.pagePosSprites[page].color);
+		Assert.Equal(tutorial.posOffColor, tutorial.pagePosSprites[0].color);
 	}
 
 	[Fact]
@@ -215,19 +218,5 @@ public class PlayTests : GameTest
 		Assert.True(popups.BackProcess());
 		Do("wait 0.1");
 		Assert.NotNull(Find<CommonPopup>());
-	}
-
-	[Fact]
-	public void LeavingForAShareShowsNoPausePopup()
-	{
-		Start(1);
-		Play(2);
-
-		GameManager.instance.exceptionPause = true;
-		Do("pause", "resume");
-		Assert.Equal(1f, Time.timeScale);
-		Assert.False(GameManager.instance.exceptionPause);
-		Do("pause");
-		Assert.Equal(0f, Time.timeScale);
 	}
 }

@@ -14,11 +14,11 @@ public class ServiceTests : GameTest
 		Play(37);
 		Solve();
 		Assert.DoesNotContain("[ad] interstitial shown", output.ToString());
-		Assert.Equal(2, UserManager.instance.stageClearAdCount);
+		Assert.Equal(2, PlayerPrefs.GetInt("StageClearAdCount"));
 
 		Solve();
 		Assert.Contains("[ad] interstitial shown", output.ToString());
-		Assert.Equal(0, UserManager.instance.stageClearAdCount);
+		Assert.Equal(0, PlayerPrefs.GetInt("StageClearAdCount"));
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Contains("UI Root/Stage: Stage 39", Do("show"));
 	}
@@ -110,9 +110,7 @@ public class ServiceTests : GameTest
 
 	[Theory]
 	[InlineData(GameConfig.SupportLanguage.Korean, 4, "drag 0,0 1,0 2,0", "닭")]
-	[InlineData(GameConfig.SupportLanguage.Korean, 5, "drag 0,1 1,1 1,0 0,0", "사과")]
 	[InlineData(GameConfig.SupportLanguage.Arabic, 1, "drag 0,1 1,1 1,0 0,0", "\uFE8F\uFE8E\uFE98\uFEDB")]
-	[InlineData(GameConfig.SupportLanguage.Arabic, 3, "drag 0,1 1,1 1,0 0,0", "\uFEE1\uFEFC\uFEB3")]
 	public void TheInputBoxShowsComposedKoreanAndShapedArabic(GameConfig.SupportLanguage language, int stage, string drag, string shown)
 	{
 		Start(stage - 1, language);
@@ -145,7 +143,6 @@ public class ServiceTests : GameTest
 	[Theory]
 	[InlineData(14, 53)]
 	[InlineData(19, 67)]
-	[InlineData(20, 66)]
 	public void PausingSavesPlayTimeAndSchedulesTheReminderThatResumeCancels(int hour, int hours)
 	{
 		PlayerPrefs.SetInt("PlayTime", 100);

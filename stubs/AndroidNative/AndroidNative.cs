@@ -1,7 +1,8 @@
 // Stand-in for the Android Native plug-in: notifications, Google Play sign-in and achievements, the
 // in-app store, the rating page and Facebook. The device and services cannot be had here: each
 // answers from its own state and prints one line per act. The store answers unpaid: a purchase fails
-// and no product has details, unless a test's own call sets them.
+// and no product has details, unless a test's own call sets them. A Facebook share leaves the app
+// for the share dialog and comes back, so the game is paused and resumed around it, as on a device.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -142,6 +143,8 @@ public class SPFacebook : SA_Singleton<SPFacebook>
 	public void FeedShare(string toId, string link, string linkName, string linkCaption, string linkDescription, string picture, string actionName, string actionLink, string reference)
 	{
 		Console.WriteLine("[facebook] shared " + link);
+		Host.Pause(true);
+		Host.Pause(false);
 		if (OnPostingCompleteAction != null) OnPostingCompleteAction(new FB_PostResult { IsSucceeded = true, IsPosted = true });
 	}
 
