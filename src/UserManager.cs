@@ -74,7 +74,6 @@ public class UserManager : Singleton<UserManager>
 	{
 		PlayerPrefs.SetInt("ClearAllStageIndex", _clearAllStageIndex);
 		PlayerPrefs.SetInt("HintCount", _hintCount);
-		PlayerPrefs.SetInt("StageClearAdCount", _stageClearAdCount);
 		PlayerPrefs.Save();
 	}
 
