@@ -181,8 +181,6 @@ public class SingleManager : Singleton<SingleManager> {
 				stageData = levelData.stageDic[_selectStageIndex];
 				type = ClearType.StageClear;
 			}
-			// Opens the next stage (on AllClear this is the cleared stage, already open).
-			stageData.opened = true;
 			// Saved only when a new clear happened; replaying a cleared stage changes no saved
 			// data.
 			Singleton<UserManager>.instance.SaveUserData();
@@ -207,10 +205,10 @@ public class SingleManager : Singleton<SingleManager> {
 			}else {
 				stageData = levelData.stageDic[_selectStageIndex];
 			}
-			if(type != ClearType.AllClear) {
-				// On a replay, as on a first clear, the next stage is opened.
-				stageData.opened = true;
-			}
+		}
+		if(type != ClearType.AllClear) {
+			// After a first clear, as after a replay, the next stage is opened.
+			stageData.opened = true;
 		}
 		
 		return type;
