@@ -30,11 +30,11 @@ public class ExitPopup : CommonPopup
 
             if(remainHour <= 0)
             {
-                remainHour += 19;
+                remainHour += 24;
             }
 
             // Adds two days to the hour gap. At 10:00 remainHour is 9, so the notification fires
-            // 57 hours later. At 20:00 it is -1 and becomes 18, giving 66 hours.
+            // 57 hours later. At 20:00 it is -1 and becomes 23, giving 71 hours.
             int remainSecond = (48 + remainHour) * 60 * 60;
 
             SA_Singleton<AndroidNotificationManager>.Instance.ScheduleLocalNotification(TextDocs.content("PUSH_TITLE"), TextDocs.content("PUSH_TEXT"), remainSecond);

@@ -62,10 +62,10 @@ public class GameApplication : Singleton<GameApplication>
         {
             PlayerPrefs.SetInt("PlayTime", _playTime);
             int hour = _nowTime.Hour;
-            // The delay is 48 hours plus 19 minus the hour, wrapped into 1..19. For example, hour
-            // 14 gives 53 hours (190800 s) and hour 20 gives 66 hours.
+            // The delay is 48 hours plus 19 minus the hour, wrapped into 1..24. For example, hour
+            // 14 gives 53 hours (190800 s) and hour 20 gives 71 hours.
             int pushHour = 24 - hour - 5;
-            if (pushHour <= 0)      pushHour += 19;
+            if (pushHour <= 0)      pushHour += 24;
             int pushDay = 48 + pushHour;
             int seconds = pushDay * 60 * 60;
             AndroidNotificationManager.Instance.ScheduleLocalNotification(TextDocs.content("PUSH_TITLE"), TextDocs.content("PUSH_TEXT"), seconds);

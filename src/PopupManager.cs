@@ -58,7 +58,7 @@ public class PopupManager : Singleton<PopupManager>
 
     public CommonPopup ShowLargeYesNo(string title, string text, CommonPopup.YesDelegate onYes, CommonPopup.NoDelegate onNo, BasePopup.CancelDelegate onCancel)
     {
-        CommonPopup popup = CommonPopup.Show(_commonPopupPanel, popupLargeYesNoPrefab, title, text, null, onYes, onNo, null);
+        CommonPopup popup = CommonPopup.Show(_commonPopupPanel, popupLargeYesNoPrefab, title, text, null, onYes, onNo, onCancel);
         AddBackProcessStack(popup);
         AddPopupQueue(popup);
         return popup;
@@ -74,7 +74,7 @@ public class PopupManager : Singleton<PopupManager>
 
     public CommonPopup ShowSmallYesNo(string title, string text, CommonPopup.YesDelegate onYes, CommonPopup.NoDelegate onNo, BasePopup.CancelDelegate onCancel)
     {
-        CommonPopup popup = CommonPopup.Show(_commonPopupPanel, popupSmallYesNoPrefab, title, text, null, onYes, onNo, null);
+        CommonPopup popup = CommonPopup.Show(_commonPopupPanel, popupSmallYesNoPrefab, title, text, null, onYes, onNo, onCancel);
         AddBackProcessStack(popup);
         AddPopupQueue(popup);
         return popup;

@@ -111,7 +111,8 @@ public class MapTests : GameTest
 		Do("key Escape", "tap OK");
 		Assert.True(Host.quit);
 		int seconds = AndroidNotificationManager.Instance.scheduledSeconds.Single();
-		Assert.InRange(seconds / 3600, 49, 67);
+		Assert.InRange(seconds / 3600, 49, 72);
+		Assert.Equal(19, (System.DateTime.Now.Hour + seconds / 3600) % 24);
 	}
 
 	[Fact]

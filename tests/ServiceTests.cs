@@ -142,7 +142,7 @@ public class ServiceTests : GameTest
 
 	[Theory]
 	[InlineData(14, 53)]
-	[InlineData(19, 67)]
+	[InlineData(19, 72)]
 	public void PausingSavesPlayTimeAndSchedulesTheReminderThatResumeCancels(int hour, int hours)
 	{
 		PlayerPrefs.SetInt("PlayTime", 100);
